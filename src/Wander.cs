@@ -27,9 +27,8 @@ public class Wander : MonoBehaviour
     Vector3 WanderBehaviour()
     {
         Vector3 randomDirection = Random.insideUnitSphere * radius;
-        // Zeroing y leaves only x and z offsets; in a 2D XY scene this keeps movement along x
-        // only.
-        randomDirection.y = 0;
+        // Zeroing z keeps the point on the XY floor of this 2D scene, within the radius.
+        randomDirection.z = 0;
         randomDirection += ai.position;
 
         _isFacingRight = randomDirection.x > transform.position.x;
