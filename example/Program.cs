@@ -67,9 +67,9 @@ public static class Program
             Input.keysDown.Add(KeyCode.Escape);
             Steps(1);
         }
-        else if (words.Length == 2 && words[0] == "wait" && count >= 0)
+        else if (counted && words.Length == 2 && words[0] == "wait")
             Steps(count);
-        else if (Scene == 0 && words.Length == 2 && words[0] == "play" && count >= 0)
+        else if (Scene == 0 && counted && words.Length == 2 && words[0] == "play" && count is >= 0 and <= 2)
             Menu.LoadLevel(count);
         else if (Scene == 0 && line == "help")
             Menu.Help();
@@ -134,7 +134,7 @@ public static class Program
             Camera.transform.position = new Vector3(0, 0, -10);
             Camera.AddComponent<CameraController>().player = Player;
 
-            Enemies = new[] { Enemy("guard", 0, 7), Enemy("patrol", 20, 0), Enemy("wanderer", -20, 0) };
+            Enemies = new[] { Enemy("guard", 0, 7), Enemy("patrol", 20, 0), Enemy("wanderer", -40, 0) };
             var guard = Enemies[0].AddComponent<Guard>();
             guard.player = Player;
             guard.guardPos = Point(0, 7);
