@@ -30,11 +30,16 @@ public class GameTests
         }
     }
 
-    // Walks up to the guard, which comes to the player, and clicks until it is eaten.
+    // Walks up to the guard, which comes to the player and touches it.
+    static void MeetGuard()
+    {
+        Program.Run("up 40");
+        Until(() => Program.Health.value < 100);
+    }
+
+    // Clicks until the guard, once it is back, is eaten.
     static void EatGuard()
     {
-        if (Player.y < 2)
-            Program.Run("up 40");
         Until(() => Sprite(Guard) == "live");
         Until(() => Program.Run("click") != null && Sprite(Guard) == "dead");
     }
@@ -55,8 +60,7 @@ public class GameTests
     public void TouchingAnEnemyCostsTenAtOnceAndTenEachFullSecondUntilParting()
     {
         Level();
-        Program.Run("up 40");
-        Until(() => Program.Health.value < 100);
+        MeetGuard();
         Assert.Equal(90, Program.Health.value);
         Program.Run("wait 45");
         Assert.Equal(90, Program.Health.value);
@@ -77,8 +81,7 @@ public class GameTests
         Assert.Equal(0, Program.Evolution.value);
         Assert.All(Program.Enemies, enemy => Assert.Equal("live", Sprite(enemy)));
 
-        Program.Run("up 40");
-        Until(() => Program.Health.value < 100);
+        MeetGuard();
         EatGuard();
         Assert.Equal(100, Program.Health.value);
         Assert.Equal(5, Program.Evolution.value);
@@ -91,14 +94,18 @@ public class GameTests
     public void SevenMealsMakeThePlayerFasterAndFourteenFasterAgain()
     {
         Level();
-        for (int meals = 0; meals <= 14; meals++)
+        MeetGuard();
+        while (true)
         {
-            if (meals > 0)
-                EatGuard();
+            // Counted by evolution, as a wandering enemy may be eaten too.
+            int meals = (int)Program.Evolution.value / 5;
             float x = Player.x;
             Program.Run("right 10");
             Assert.Equal(meals < 7 ? 3 : meals < 14 ? 4 : 5, (Player.x - x) / 0.2f, 3);
             Program.Run("left 10");
+            if (meals >= 14)
+                break;
+            EatGuard();
         }
     }
 
@@ -106,6 +113,7 @@ public class GameTests
     public void AnEatenEnemyComesBackAfterFifteenSecondsAndMovesAgain()
     {
         Level();
+        MeetGuard();
         EatGuard();
         var at = Guard.transform.position;
         Program.Run("down 50");
@@ -150,7 +158,7 @@ public class GameTests
         var destination = wanderer.GetComponent<AIPath>().destination;
         Assert.Equal(0, destination.z);
         Assert.NotEqual(0, destination.y);
-        Assert.InRange(Vector3.Distance(destination, new Vector3(-20, 0, 0)), 0, 20);
+        Assert.InRange(Vector3.Distance(destination, new Vector3(-40, 0, 0)), 0, 20);
         Program.Run("wait 25");
         Assert.NotEqual(0, wanderer.transform.position.y);
     }
