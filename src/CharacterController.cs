@@ -51,12 +51,14 @@ public class CharacterController : MonoBehaviour
             _runSpeed++;
             // Raising max health leaves current health unchanged; eating must refill it.
             _maxHealth += 50;
+            healthBar.GetComponent<HealthBar>().SetMaxHealth(_maxHealth);
         }
         else if (_evolutionPoints >= 66 && !_tier3)
         {
             _tier3 = true;
             _runSpeed++;
             _maxHealth += 50;
+            healthBar.GetComponent<HealthBar>().SetMaxHealth(_maxHealth);
         }
 
 
